@@ -48,8 +48,7 @@ namespace Subassembly
 			else
 			{
 				// The helper library exists but the template is gone, so nothing can be rebuilt or
-				// checked; the method fields stay null and every wrapper call will throw.
-				return;
+				// checked; the existing library is loaded as it is.
 			}
 
 			if (generateCompileProxy)
@@ -98,8 +97,9 @@ namespace Subassembly
 				_subassemblyProxy = Activator.CreateInstance(subassemblyType);
 
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
+				throw new ApplicationException("Failed to load the proxy assembly!", e);
 			}
 		}
 

@@ -67,15 +67,15 @@ namespace Tests
 		}
 
 		[Fact]
-		public void EveryCallFailsWhenTheTemplateIsGone()
+		public void ExistingLibraryIsUsedWhenTheTemplateIsGone()
 		{
-			Run();
+			var first = Run().output;
 			File.Delete(Template);
 
 			var run = Run();
 
-			Assert.NotEqual(0, run.code);
-			Assert.Contains("NullReferenceException", run.error);
+			Assert.Equal(0, run.code);
+			Assert.Equal(first, run.output);
 		}
 
 		[Fact]
