@@ -27,8 +27,8 @@ namespace Subassembly
 			string assemblyDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			string proxyDLLPath = Path.Combine(assemblyDir, "449014e772c7426fa93b04a815750b7a_Proxy.dll");
 
-			string templateDLLPath = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
-			string proxyTemplatePath = Path.Combine(templateDLLPath,"ProxyDllTemplate.tpl");
+			string templateDir = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
+			string proxyTemplatePath = Path.Combine(templateDir,"ProxyDllTemplate.tpl");
 
 			bool generateCompileProxy = false;
 
