@@ -19,8 +19,8 @@ namespace Subassembly
 		private static MethodInfo _GetOutputParametersMethod = null;
 
 		/// <summary>
-		/// Runs once per process, before the first wrapper call, choosing between reusing,
-		/// rebuilding or skipping the helper library.
+		/// Runs once per process, before the first wrapper call, choosing between reusing and
+		/// rebuilding the helper library.
 		/// </summary>
 		static Acostamento_Escalonado()
 		{
@@ -72,8 +72,8 @@ namespace Subassembly
 				CompileCodes(sourceCodes, assembliesReferenced, proxyDLLPath);
 			}
 
-			// Runs even after a compile error is thrown? No: a compile error escapes the static
-			// constructor, so the type fails to initialise.
+			// Not reached after a compile error: that error escapes the static constructor, so the
+			// type fails to initialise.
 			InitializeMethods(proxyDLLPath);
 		}
 
